@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using SilverlightApplication1;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Charting;
 using Telerik.Windows.Data;
