@@ -110,6 +110,7 @@ namespace SilverlightApplication1
                         {
                             IsCaseSensitive = item.IsCaseSensitive,
                             Member = item.Member,
+                            Type = item.MemberType,
                             Operator = item.Operator,
                             Value = item.Value,                            
                         });
@@ -149,6 +150,7 @@ namespace SilverlightApplication1
                         item.Operator = desc.Operator;
                         item.Value = desc.Value;
                         item.Type = desc.MemberType;
+                        item.IsCaseSensitive = desc.IsCaseSensitive;
                     }
                     
                     result.Add(item);
@@ -263,6 +265,7 @@ namespace SilverlightApplication1
                     {
                         Value = fd.Value,
                         Operator = fd.Operator,                    
+                        MemberType = fd.Type,
                         Member = fd.Member,
                         IsCaseSensitive = fd.IsCaseSensitive,
                     };

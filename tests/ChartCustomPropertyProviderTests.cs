@@ -106,7 +106,7 @@ namespace SilverlightApplication1.Tests
         public void ChartFiltersComeBackInPlaceOfTheChartsOwnAndAnUnsetOneKeepsItsPlace()
         {
             RadChart chart = new RadChart();
-            chart.FilterDescriptors.Add(new ChartFilterDescriptor { Member = "Region", Operator = FilterOperator.IsLessThan, Value = "M" });
+            chart.FilterDescriptors.Add(new ChartFilterDescriptor { Member = "Region", Operator = FilterOperator.IsLessThan, Value = "M", IsCaseSensitive = true });
             chart.FilterDescriptors.Add(new ChartFilterDescriptor { Member = "Unset", Operator = FilterOperator.IsGreaterThan });
             chart.FilterDescriptors.Add(new ChartFilterDescriptor { Member = "Sales", Operator = FilterOperator.IsGreaterThan, Value = 100, MemberType = typeof(int) });
 
@@ -119,7 +119,7 @@ namespace SilverlightApplication1.Tests
             Assert.Null(proxies[1].Value);
             Assert.Equal(FilterOperator.IsEqualTo, proxies[1].Operator);
             Assert.Collection(restored.FilterDescriptors,
-                fd => { Assert.Equal("Region", fd.Member); Assert.Equal(FilterOperator.IsLessThan, fd.Operator); Assert.Equal("M", fd.Value); },
+                fd => { Assert.Equal("Region", fd.Member); Assert.Equal(FilterOperator.IsLessThan, fd.Operator); Assert.Equal("M", fd.Value); Assert.True(fd.IsCaseSensitive); },
                 fd => Assert.Null(fd.Member),
                 fd => { Assert.Equal("Sales", fd.Member); Assert.Equal(FilterOperator.IsGreaterThan, fd.Operator); Assert.Equal(100, fd.Value); });
         }
