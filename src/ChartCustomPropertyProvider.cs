@@ -260,7 +260,6 @@ namespace SilverlightApplication1
 
                 foreach (FilterDescriptorProxy fd in filter)
                 {
-                    ChartFilterDescriptorCollection descs = chart.FilterDescriptors;
                     ChartFilterDescriptor d = new ChartFilterDescriptor
                     {
                         Value = fd.Value,
@@ -270,7 +269,7 @@ namespace SilverlightApplication1
                         IsCaseSensitive = fd.IsCaseSensitive,
                     };
 
-                    descs.Add(d);
+                    chart.FilterDescriptors.Add(d);
                 }
             }
         }
